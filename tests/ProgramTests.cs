@@ -9,8 +9,6 @@ namespace CommandCam.Tests
 {
     public class ProgramTests
     {
-        private static readonly string Missing = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-
         // Runs the built program under Mono and returns its output once its process has ended, so a
         // saved PNG is whole.
         private static string Run(string arguments)
@@ -56,11 +54,13 @@ namespace CommandCam.Tests
         }
 
         [Theory]
-        [InlineData("Nope", "")]
-        [InlineData("\"Desk Cam\"", "Generic Error")] // the file cannot be saved
-        public void TakeImageWritesNoFile(string camera, string printed)
+        [InlineData("Nope", true, "")]
+        [InlineData("\"Desk Cam\"", false, "Generic Error")] // the file cannot be saved
+        public void TakeImageWritesNoFile(string camera, bool folderExists, string printed)
         {
-            var file = Path.Combine(Missing, "x.png");
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            if (folderExists) Directory.CreateDirectory(folder);
+            var file = Path.Combine(folder, "x.png");
             Assert.StartsWith(printed, Run($"take_image -c {camera} -f {file}"));
             Assert.False(File.Exists(file));
         }
