@@ -15,6 +15,8 @@ namespace CommandCam
         private readonly string FileName;
         private readonly Size ImageSize;
         private VideoCaptureDevice vd;
+        private volatile bool saved;
+        private volatile Exception error;
 
         public WebCam(string selectedCam, Size imageSize, string file)
         {
@@ -48,17 +50,19 @@ namespace CommandCam
             vd.Start();
 
 
-            // Busy-waits until the first frame file appears, then stops the camera; the loop also
+            // Busy-waits until the first frame is saved, then stops the camera; the loop also
             // ends if the device stops by itself.
             bool exists = false;
             do
             {
-                if (File.Exists(FileName))
+                if (saved)
                 {
                     exists = true;
                     StopCam();
                 }
             } while (!exists && vd.IsRunning);
+            // A failed save ends the command with its error.
+            if (error != null) throw error;
 
         }
 
@@ -68,12 +72,13 @@ namespace CommandCam
             {
                 // The frame is cloned because the library reuses its buffer after the handler
                 // returns.
-                var b = (Bitmap)eventArgs.Frame.Clone();
-                b.Save(FileName, ImageFormat.Png);
+                using (var b = (Bitmap)eventArgs.Frame.Clone())
+                    b.Save(FileName, ImageFormat.Png);
+                saved = true;
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                error = ex;
                 // A failed save stops the camera so the wait loop in TakeImage can finish.
                 StopCam();
             }

@@ -85,6 +85,8 @@ namespace AForge.Video.DirectShow
             // A foreground thread, so a frame being saved is written whole before the process exits.
             thread = new Thread(() =>
             {
+                // Like a real camera, the first frame comes a moment after the start.
+                Thread.Sleep(200);
                 while (!stopping)
                     using (var frame = new Bitmap(size.Width, size.Height))
                         NewFrame?.Invoke(this, new NewFrameEventArgs(frame));

@@ -11,7 +11,7 @@ namespace CommandCam.Tests
     {
         // Runs the built program under Mono and returns its output once its process has ended, so a
         // saved PNG is whole.
-        private static string Run(string arguments)
+        private static string Run(string arguments, int exitCode = 0)
         {
             var start = new ProcessStartInfo("mono", "Program.exe " + arguments)
             {
@@ -23,7 +23,7 @@ namespace CommandCam.Tests
             {
                 var output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
+                Assert.Equal(exitCode, process.ExitCode);
                 return output;
             }
         }
@@ -39,11 +39,13 @@ namespace CommandCam.Tests
         }
 
         [Theory]
-        [InlineData(1280, 720, 1280, 720)]
-        [InlineData(100, 100, 800, 600)] // not offered: the camera's default size
-        public void TakeImageSavesPng(int width, int height, int savedWidth, int savedHeight)
+        [InlineData(1280, 720, 1280, 720, false)]
+        [InlineData(100, 100, 800, 600, false)] // not offered: the camera's default size
+        [InlineData(1280, 720, 1280, 720, true)] // a file from an earlier run is replaced
+        public void TakeImageSavesPng(int width, int height, int savedWidth, int savedHeight, bool fileExists)
         {
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
+            if (fileExists) File.WriteAllText(file, "");
             Run($"take_image -c \"Desk Cam\" -f {file} -w {width} -h {height}");
             using (var image = Image.FromFile(file))
             {
@@ -54,14 +56,14 @@ namespace CommandCam.Tests
         }
 
         [Theory]
-        [InlineData("Nope", true, "")]
-        [InlineData("\"Desk Cam\"", false, "Generic Error")] // the file cannot be saved
-        public void TakeImageWritesNoFile(string camera, bool folderExists, string printed)
+        [InlineData("Nope", true, "", 0)]
+        [InlineData("\"Desk Cam\"", false, "Generic Error", 255)] // the file cannot be saved: exit code -1
+        public void TakeImageWritesNoFile(string camera, bool folderExists, string printed, int exitCode)
         {
             var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             if (folderExists) Directory.CreateDirectory(folder);
             var file = Path.Combine(folder, "x.png");
-            Assert.StartsWith(printed, Run($"take_image -c {camera} -f {file}"));
+            Assert.StartsWith(printed, Run($"take_image -c {camera} -f {file}", exitCode));
             Assert.False(File.Exists(file));
         }
     }
