@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.IO;
 using System.Linq;
 
 namespace CommandCam
@@ -46,7 +45,7 @@ namespace CommandCam
             // With no capability matching the requested size this is null, and the device keeps
             // its default resolution.
             vd.VideoResolution = vd.VideoCapabilities.Where(x => x.FrameSize == ImageSize).FirstOrDefault();
-            vd.NewFrame += Vd_NewFrame; ;
+            vd.NewFrame += Vd_NewFrame;
             vd.Start();
 
 
