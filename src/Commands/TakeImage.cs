@@ -30,7 +30,7 @@ namespace CommandCam.Commands
 
         public void Execute()
         {
-            // Runs synchronously; returns once the file exists or capture has stopped.
+            // Runs synchronously; returns once the frame is saved or capture has stopped.
             WebCam webCam = new WebCam(Camera, new Size(Width, Height), FileName);
             webCam.TakeImage();          
         }
